@@ -1,4 +1,5 @@
 using UnityEngine;
+using UpdatePackage;
 
 public class UpdateLoadingPanel : MonoBehaviour {
 
@@ -14,9 +15,9 @@ public class UpdateLoadingPanel : MonoBehaviour {
             {
                 mFullName = "";
                 Transform t = gameObject.transform;
-                // A Transform is compared against the UIRoot component. The loop therefore stops
-                // only when a parent is missing, which clears the name to empty.
-                while (t != GameUITools2.uiRoot)
+                // Walks up to the UI root's transform. Outside the UI root a parent is missing,
+                // which clears the name to empty.
+                while (t != GameUITools2.uiRoot.transform)
                 {
                     mFullName = t.name + "/" + mFullName;
                     t = t.parent;

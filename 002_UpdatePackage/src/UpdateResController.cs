@@ -2,6 +2,7 @@ using System.IO;
 using System;
 using System.Collections;
 using UnityEngine;
+using UpdatePackage;
 using Object=UnityEngine.Object;
 
 public class UpdateResController : IUpdateInfo {
@@ -30,7 +31,7 @@ public class UpdateResController : IUpdateInfo {
 	}
 
 	private void InitConfig() {
-        string json = FileHelper.LoadFile(PathFilter.inst.devicePath + "/online.cfg") ?? FileHelper.LoadFile(PathFilter.inst.pkgPath + "/online.cfg");
+        string json = FileHelper.LoadFile(PathFilter.inst.deviceLoadPath + "/online.cfg") ?? FileHelper.LoadFile(PathFilter.inst.pkgPath + "/online.cfg");
 		if(json != null) {
 			try {
 				this.config = JsonFx.Serialization.JsonReader.Deserialize<UpdateConfig>(json);

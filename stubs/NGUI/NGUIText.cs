@@ -1,0 +1,12 @@
+// Replacement for NGUI's NGUIText: the text alignments.
+public static class NGUIText
+{
+    public enum Alignment
+    {
+        Automatic,
+        Left,
+        Center,
+        Right,
+        Justified
+    }
+}

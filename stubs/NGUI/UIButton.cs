@@ -1,0 +1,6 @@
+// Replacement for NGUI's UIButton: marks a clickable object.
+using UnityEngine;
+
+public class UIButton : MonoBehaviour
+{
+}

@@ -1,0 +1,6 @@
+// Replacement for NGUI's UIFont: a bitmap font, known by its name.
+using UnityEngine;
+
+public class UIFont : MonoBehaviour
+{
+}

@@ -87,6 +87,23 @@ public class UiTests : World
     }
 
     [Fact]
+    public void Panel_CoverSpansTheScreenBelowThePanel_AndLabelsGetArial()
+    {
+        loader.LoadFont();
+        UpdateLoadingPanel panel = LoadView("UpdateView", "").AddComponent<UpdateLoadingPanel>();
+        panel.isShowCoverPanel = true;
+        panel.Show(true);
+        UITexture rect = panel.coverPanel.gameObject.GetComponentsInChildren<UITexture>(true).Single();
+
+        Assert.Same(GameUITools2.ui.transform, panel.coverPanel.transform.parent);
+        Assert.Equal(GameUITools2.uiWidth + 10, rect.width);
+        Assert.Equal(0.7f, rect.alpha);
+        Assert.NotNull(panel.coverPanel.GetComponent<BoxCollider>());
+        Assert.True(panel.GetComponent<UIPanel>().depth > panel.coverPanel.depth);
+        Assert.Equal("Arial", GameUITools2.CreatLab().trueTypeFont.name);
+    }
+
+    [Fact]
     public void Loader_LoadsOneAtATimeInOrder_SkipsAFailure_AndServesTheCache()
     {
         List<object> done = new List<object>();

@@ -127,6 +127,17 @@ public class UiTests : World
     }
 
     [Fact]
+    public void CollectDelete_DestroysTheUpdateScreensRootObjects()
+    {
+        GameObject font = new GameObject("FontView"), atlas = new GameObject("CommonViewAtlas"), other = new GameObject("LoginView");
+
+        loader.CollectDelete();
+
+        Assert.True(font == null && atlas == null);
+        Assert.False(other == null);
+    }
+
+    [Fact]
     public void LoadView_PointsSpritesAndFontsAtTheLoadedOnes()
     {
         Write(Device + "/prefabs/ui/view/Pixels.assetbundle", "#prefab\nPixels\nbitmap UILabel bitmapFont=PixelFont\nplain UILabel");

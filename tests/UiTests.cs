@@ -140,8 +140,8 @@ public class UiTests : World
     [Fact]
     public void LoadView_PointsSpritesAndFontsAtTheLoadedOnes()
     {
-        Write(Device + "/prefabs/ui/view/Pixels.assetbundle", "#prefab\nPixels\nbitmap UILabel bitmapFont=PixelFont\nplain UILabel");
-        Write(Device + "/prefabs/ui/font/PixelFont.assetbundle", "#prefab\nPixelFont UIFont");
+        FileHelper.SaveFile(Device + "/prefabs/ui/view/Pixels.assetbundle", "#prefab\nPixels\nbitmap UILabel bitmapFont=PixelFont\nplain UILabel");
+        FileHelper.SaveFile(Device + "/prefabs/ui/font/PixelFont.assetbundle", "#prefab\nPixelFont UIFont");
         loader.LoadFont();
         GameObject view = LoadView("UpdateView", "LoginViewAtlas|CommonViewAtlas");
         GameObject pixels = LoadView("Pixels", "");
@@ -156,7 +156,7 @@ public class UiTests : World
     [Fact]
     public void ClearResources_ClearsTheLoginAtlasMaterial()
     {
-        Write(Server + "/version.txt", "1.0.1.0");
+        FileHelper.SaveFile(Server + "/version.txt", "1.0.1.0");
         Driver driver = new Driver(ticker);
         driver.Setup();
         RunFrames();

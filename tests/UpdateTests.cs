@@ -20,7 +20,7 @@ public class UpdateTests : World
             writer.Write((string)entries[i]);
             writer.Write(bytes);
         }
-        Write(Server + "/" + path, ms.ToArray());
+        FileHelper.SaveFile(Server + "/" + path, ms.ToArray());
     }
 
     static GameMain Start()
@@ -35,7 +35,7 @@ public class UpdateTests : World
     [InlineData(null)]
     public void UpToDateOrNoAnswer_StartsTheGameFromThePackage(string serverVersion)
     {
-        if (serverVersion != null) Write(Server + "/version.txt", serverVersion);
+        if (serverVersion != null) FileHelper.SaveFile(Server + "/version.txt", serverVersion);
 
         GameMain main = Start();
 
@@ -47,7 +47,7 @@ public class UpdateTests : World
     [Fact]
     public void UpdateApplied_SavesFilesAndVersion_AndStartsFromTheDeviceCopy()
     {
-        Write(Server + "/version.txt", "1.0.0.1");
+        FileHelper.SaveFile(Server + "/version.txt", "1.0.0.1");
         byte[] sc = File.ReadAllBytes(Package + "/assets/prefabs/sc/sc.bundle");
         ServerPackage(Update, "sc/sc.bundle", sc, "ui/new.txt", new byte[] { 7 });
 
@@ -63,9 +63,9 @@ public class UpdateTests : World
     [Fact]
     public void PackageNewerThanDevice_WipesTheDevicePrefabs()
     {
-        Write(Device + "/version.txt", "1.0.0.1");
-        Write(Device + "/prefabs/ui/old.txt", "old");
-        Write(Package + "/assets/version.txt", "1.0.0.2");
+        FileHelper.SaveFile(Device + "/version.txt", "1.0.0.1");
+        FileHelper.SaveFile(Device + "/prefabs/ui/old.txt", "old");
+        FileHelper.SaveFile(Package + "/assets/version.txt", "1.0.0.2");
 
         Start();
 
@@ -80,7 +80,7 @@ public class UpdateTests : World
     [InlineData("1.0.1.0", null, true, "网络异常，请检查手机网络")]
     public void Failure_ShowsTheAlert_AndItsConfirmQuits(string serverVersion, string entry, bool offline, string alert)
     {
-        Write(Server + "/version.txt", serverVersion);
+        FileHelper.SaveFile(Server + "/version.txt", serverVersion);
         if (entry != null) ServerPackage(Update, "ui/a.txt", new byte[1], entry, new byte[1]);
         if (offline) Application.internetReachability = NetworkReachability.NotReachable;
 
@@ -116,7 +116,7 @@ public class UpdateTests : World
     public void PathFilter_PrefersTheDeviceCopy_AndEscapesTheFileName()
     {
         Assert.Equal("jar:file://" + Package + "!/assets/prefabs/a/b.txt", Driver.GetPath("a/b.txt"));
-        Write(Device + "/prefabs/a/b.txt", "");
+        FileHelper.SaveFile(Device + "/prefabs/a/b.txt", "");
         Assert.Equal("file:///" + Device + "/prefabs/a/b.txt", Driver.GetConfigPath("a/b.txt"));
 
         Assert.Equal("http://h/a b/c%20d%2b.txt", PathFilter.UrlEncode("http://h/a b/c d+.txt"));

@@ -23,11 +23,11 @@ public abstract class World : IDisposable
         Player.Reset();
         if (Directory.Exists(root)) Directory.Delete(root, true);
         foreach (string file in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "assets"), "*", SearchOption.AllDirectories))
-            Write(Path.Combine(Package, "assets", Path.GetRelativePath(AppContext.BaseDirectory + "assets", file)), File.ReadAllBytes(file));
+            FileHelper.SaveFile(Path.Combine(Package, "assets", Path.GetRelativePath(AppContext.BaseDirectory + "assets", file)), File.ReadAllBytes(file));
         Directory.CreateDirectory(Server);
         Application.dataPath = Package;
         Application.persistentDataPath = Device;
-        Write(Device + "/online.cfg", "{\"url\":\"file://" + Server + "\"}");
+        FileHelper.SaveFile(Device + "/online.cfg", "{\"url\":\"file://" + Server + "\"}");
         new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity").calls.Clear();
         Console.SetOut(log);
     }
@@ -36,13 +36,6 @@ public abstract class World : IDisposable
     {
         Console.SetOut(console);
         Player.Reset();
-    }
-
-    protected static void Write(string path, object content)
-    {
-        Directory.CreateDirectory(Path.GetDirectoryName(path));
-        if (content is byte[]) File.WriteAllBytes(path, (byte[])content);
-        else File.WriteAllText(path, (string)content);
     }
 
     protected static void RunFrames()

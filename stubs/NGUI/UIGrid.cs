@@ -1,11 +1,9 @@
-// Replacement for NGUI's UIGrid: lays out its active children in cells, row after row.
+// Replacement for NGUI's UIGrid: lays out its active children in one row of cells.
 using UnityEngine;
 
 public class UIGrid : MonoBehaviour
 {
     public float cellWidth = 200f;
-    public float cellHeight = 200f;
-    public int maxPerLine = 0;
 
     public void Reposition()
     {
@@ -13,11 +11,7 @@ public class UIGrid : MonoBehaviour
         for (int c = 0; c < transform.childCount; c++)
         {
             Transform t = transform.GetChild(c);
-            if (!t.gameObject.activeSelf) continue;
-            int x = maxPerLine > 0 ? i % maxPerLine : i;
-            int y = maxPerLine > 0 ? i / maxPerLine : 0;
-            t.localPosition = new Vector3(x * cellWidth, -y * cellHeight, 0);
-            i++;
+            if (t.gameObject.activeSelf) t.localPosition = new Vector3(i++ * cellWidth, 0, 0);
         }
     }
 }

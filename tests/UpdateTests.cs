@@ -110,6 +110,8 @@ public class UpdateTests : World
         b.Parse("1.0.1.0");
         Assert.True(a == b);
         Assert.False(a != b);
+        Assert.False(a == null);
+        Assert.True(a != null);
     }
 
     [Fact]

@@ -67,10 +67,13 @@ public class UpdateVersion {
 	}
 
 	public static bool operator == (UpdateVersion v1, UpdateVersion v2) {
+		if(ReferenceEquals(v1, null) || ReferenceEquals(v2, null)) {
+			return ReferenceEquals(v1, v2);
+		}
 		return v1.cold == v2.cold && v1.update == v2.update;
 	}
 
 	public static bool operator != (UpdateVersion v1, UpdateVersion v2) {
-		return v1.cold != v2.cold || v1.update != v2.update;
+		return !(v1 == v2);
 	}
 }

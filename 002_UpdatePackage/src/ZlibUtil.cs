@@ -28,6 +28,8 @@ public class ZlibUtil
 
             outZStream.Write(bytes, 0, bytes.Length);
 
+            outZStream.finish();
+
             outZStream.Flush();
 
             // Rewind before reading so the buffer holds the stream from the start.

@@ -1,6 +1,7 @@
 // Replacement for zlib.net's ZOutputStream (zlib.net is not served here), over System.IO.Compression.
-// Made with a level it compresses what is written to it; made without one it inflates it. Flush puts
-// the whole result of what was written so far into the target stream.
+// Made with a level it compresses what is written to it, and only finish() writes the end of the
+// compressed data: Flush leaves it buffered. Made without a level it inflates what is written to it,
+// and Flush (or finish) puts the result into the target stream.
 using System;
 using System.IO;
 using System.IO.Compression;
@@ -10,8 +11,8 @@ namespace zlib
     public class ZOutputStream : Stream
     {
         readonly Stream target;
-        readonly int level = -1;
         readonly MemoryStream pending = new MemoryStream();
+        readonly ZLibStream deflater;
 
         public ZOutputStream(Stream target)
         {
@@ -21,30 +22,34 @@ namespace zlib
         public ZOutputStream(Stream target, int level)
         {
             this.target = target;
-            this.level = level;
+            deflater = new ZLibStream(target, level == 0 ? CompressionLevel.NoCompression : CompressionLevel.SmallestSize, true);
         }
 
         public override void Write(byte[] buffer, int offset, int count)
         {
-            pending.Write(buffer, offset, count);
+            if (deflater != null)
+                deflater.Write(buffer, offset, count);
+            else
+                pending.Write(buffer, offset, count);
         }
 
         public override void Flush()
         {
-            pending.Position = 0;
-            if (level < 0)
+            if (deflater == null)
             {
+                pending.Position = 0;
                 using (ZLibStream inflater = new ZLibStream(pending, CompressionMode.Decompress, true))
                     inflater.CopyTo(target);
+                pending.SetLength(0);
             }
-            else
-            {
-                CompressionLevel compression = level == 0 ? CompressionLevel.NoCompression : CompressionLevel.SmallestSize;
-                using (ZLibStream deflater = new ZLibStream(target, compression, true))
-                    pending.CopyTo(deflater);
-            }
-            pending.SetLength(0);
             target.Flush();
+        }
+
+        public void finish()
+        {
+            if (deflater != null)
+                deflater.Dispose();
+            Flush();
         }
 
         public override bool CanRead { get { return false; } }

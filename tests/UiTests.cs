@@ -127,11 +127,13 @@ public class UiTests : World
     }
 
     [Fact]
-    public void CollectDelete_DestroysTheUpdateScreensRootObjects()
+    public void CollectDelete_HoldsTheUpdateScreensRootObjectsUntilTheNextSetup()
     {
         GameObject font = new GameObject("FontView"), atlas = new GameObject("CommonViewAtlas"), other = new GameObject("LoginView");
 
         loader.CollectDelete();
+        Assert.Equal("UpdateGO", font.transform.parent.name);
+        loader.Setup(ticker);
 
         Assert.True(font == null && atlas == null);
         Assert.False(other == null);
@@ -181,7 +183,6 @@ public class UiTests : World
 
         Assert.Same(bx, GameUITools2.FindByName(tree, "", "x"));
         Assert.Same(ax, GameUITools2.FindByName(tree, "", "a/x"));
-        Assert.Same(ax, GameUITools2.FindByName(tree, "", "/x"));
         Assert.Same(bx, GameUITools2.FindByName(tree, "", "c/x"));
         Assert.Null(GameUITools2.FindByName(tree, "", "y"));
 

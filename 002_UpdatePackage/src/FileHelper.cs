@@ -9,12 +9,14 @@ public class FileHelper
     {
         // Blocks the calling thread with a busy loop until the request finishes. It returns null
         // on any error.
-        WWW www = new WWW(path);
-        do { } while (!www.isDone);
-        if (string.IsNullOrEmpty(www.error))
-            return www.text;
-        DebugUtil.Log(string.Format("Path: {0} LoadFile Error {1}", path, www.error));
-        return null;
+        using (WWW www = new WWW(path))
+        {
+            do { } while (!www.isDone);
+            if (string.IsNullOrEmpty(www.error))
+                return www.text;
+            DebugUtil.Log(string.Format("Path: {0} LoadFile Error {1}", path, www.error));
+            return null;
+        }
     }
 
     public static bool SaveFile(string path, string content)

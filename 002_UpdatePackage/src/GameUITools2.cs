@@ -64,10 +64,10 @@ public class GameUITools2
                     if (list.Count > 0)
                     {
                         // Searches from the end so the most recently added path that ends with the
-                        // given name wins; with no match, the first path recorded is used.
+                        // given segments wins; with no match, the first path recorded is used.
                         for (int i = list.Count - 1; i >= 0; i--)
                         {
-                            if (list[i].EndsWith(name))
+                            if (list[i] == name || list[i].EndsWith("/" + name))
                             {
                                 path = list[i];
                                 break;
@@ -446,7 +446,7 @@ public class GameUITools2
         {
             return null;
         }
-        bool tagActiv = tag.activeInHierarchy;
+        bool tagActiv = tag.activeSelf;
         // Activates the template while it is cloned, so the copy's components see the new parent,
         // then restores the template's earlier state.
         tag.SetActive(true);

@@ -52,7 +52,7 @@ public class MD5DataCollection : Dictionary<string, MD5Data>
     /// <summary>
     /// 保存image的md5，一次性覆盖内容保存
     /// </summary>
-    public void Save(string path)
+    public bool Save(string path)
     {
         StreamWriter stream = null;
         try
@@ -65,10 +65,12 @@ public class MD5DataCollection : Dictionary<string, MD5Data>
                 var line = md5.ToString();
                 stream.WriteLine(line);
             }
+            return true;
         }
         catch (Exception exp)
         {
             DebugUtil.LogWarning("save md5 file err: " + exp);
+            return false;
         }
         finally
         {

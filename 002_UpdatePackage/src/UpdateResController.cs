@@ -188,16 +188,21 @@ public class UpdateResController : IUpdateInfo {
 		if(!string.IsNullOrEmpty(updateGet.error))
 		{
             DebugUtil.LogError("update: " + updateurl + "   err:" + updateGet.error);
+            this.curWWW = null;
 			UpdateEnd(false, "更新包下载失败");
 			updateGet.Dispose();
 			yield break;
 		}
+        AssetBundle pkgBundle = null;
         try {
             Info("解压缩中...");
-            SavePkg((updateGet.assetBundle.mainAsset as TextAsset).bytes);
+            pkgBundle = updateGet.assetBundle;
+            SavePkg((pkgBundle.mainAsset as TextAsset).bytes);
         } catch(Exception e) {
             DebugUtil.LogError("save pkg failed: " + e.Message + " " + e.StackTrace);
+            this.curWWW = null;
             UpdateEnd(false, "更新包解压缩失败");
+            if (pkgBundle != null) pkgBundle.Unload(false);
             updateGet.Dispose();
             yield break;
         }
@@ -205,6 +210,7 @@ public class UpdateResController : IUpdateInfo {
 		this.curWWW = null;
 
 		// 存储新版本信息
+		pkgBundle.Unload(false);
 		updateGet.Dispose();
 		coldVersion = onlineVersionObj;
 		Driver.VersionShow = coldVersion.ToString();

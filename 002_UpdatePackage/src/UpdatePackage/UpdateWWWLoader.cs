@@ -49,13 +49,13 @@ namespace UpdatePackage
             ticker = tickI;
             taskQueue = new Queue<LoadTask>();
             loadedSource = new Dictionary<string, UnityEngine.Object>();
-            // updateGO is only replaced when it already exists, so a first call leaves it null.
+            // An earlier updateGO is destroyed with what it holds, then replaced.
             if(updateGO != null)
             {
                 UnityEngine.Object.Destroy(updateGO);
-                updateGO = new GameObject();
-                updateGO.name = "UpdateGO";
             }
+            updateGO = new GameObject();
+            updateGO.name = "UpdateGO";
         }
         /// <summary>
         /// Sets commonFont from the true type font of the "fontLabel" child of FontView; labels
@@ -407,6 +407,8 @@ namespace UpdatePackage
                     UnityEngine.Object.Destroy(go);
                 return false;
             }
+            if (go == null)
+                return false;
             go.transform.parent = updateGO.transform;
             return true;
         }

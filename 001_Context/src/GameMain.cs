@@ -59,7 +59,7 @@ namespace Context
 
         private void SetupGame()
         {
-            string file = Driver.GetPath("sc/sc.bundle");
+            string file = Driver.GetPath(PathConst.SC_PATH);
             Debug.Log("sc: " + file);
             StartCoroutine(LoadFile(file));
         }

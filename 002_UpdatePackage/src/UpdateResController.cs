@@ -31,7 +31,7 @@ public class UpdateResController : IUpdateInfo {
 	}
 
 	private void InitConfig() {
-        string json = FileHelper.LoadFile(PathFilter.inst.deviceLoadPath + "/online.cfg") ?? FileHelper.LoadFile(PathFilter.inst.pkgPath + "/online.cfg");
+        string json = FileHelper.LoadFile(PathFilter.inst.deviceLoadPath + PathFilter.ONLINE_CFG) ?? FileHelper.LoadFile(PathFilter.inst.pkgPath + PathFilter.ONLINE_CFG);
 		if(json != null) {
 			try {
 				this.config = JsonFx.Serialization.JsonReader.Deserialize<UpdateConfig>(json);
@@ -43,7 +43,7 @@ public class UpdateResController : IUpdateInfo {
 		if(config == null) {
 			config = new UpdateConfig();
 		}
-		FileHelper.SaveJsonConfig<UpdateConfig>(PathFilter.inst.devicePath + "/online.cfg", config);
+		FileHelper.SaveJsonConfig<UpdateConfig>(PathFilter.inst.devicePath + PathFilter.ONLINE_CFG, config);
 	}
 
 	private string msg = null;
@@ -82,7 +82,7 @@ public class UpdateResController : IUpdateInfo {
 	private IEnumerator Update() {
 		Info("正在检查版本号...");
         string local = null;
-		WWW loadVersion = new WWW(PathFilter.inst.deviceLoadPath + "/version.txt");
+		WWW loadVersion = new WWW(PathFilter.inst.deviceLoadPath + PathFilter.VERSION);
 		yield return loadVersion;
 		if(!string.IsNullOrEmpty(loadVersion.error)) // 查看是否存在本版本号
 		{
@@ -96,7 +96,7 @@ public class UpdateResController : IUpdateInfo {
 
 
         string pkg = null;
-        WWW loadPkgVersion = new WWW(PathFilter.inst.pkgPath + "/version.txt");
+        WWW loadPkgVersion = new WWW(PathFilter.inst.pkgPath + PathFilter.VERSION);
         yield return loadPkgVersion;
         if (!string.IsNullOrEmpty(loadPkgVersion.error)) // 查看是否存在本版本号
         {
@@ -135,7 +135,7 @@ public class UpdateResController : IUpdateInfo {
 		}
 		Driver.VersionShow = coldVersion.ToString();
 
-		WWW loadVersionOnline = new WWW(config.url + "/version.txt");
+		WWW loadVersionOnline = new WWW(config.url + PathFilter.VERSION);
 		yield return loadVersionOnline;
         if (!string.IsNullOrEmpty(loadVersionOnline.error))
         {
@@ -214,7 +214,7 @@ public class UpdateResController : IUpdateInfo {
 		updateGet.Dispose();
 		coldVersion = onlineVersionObj;
 		Driver.VersionShow = coldVersion.ToString();
-		FileHelper.SaveFile(PathFilter.inst.devicePath + "/version.txt", coldVersion.ToString());
+		FileHelper.SaveFile(PathFilter.inst.devicePath + PathFilter.VERSION, coldVersion.ToString());
 		UpdateEnd(true);
 	}
 
@@ -226,7 +226,7 @@ public class UpdateResController : IUpdateInfo {
 					int length = reader.ReadInt32();
 					string path = reader.ReadString();
 					byte[] file = reader.ReadBytes(length);
-                    string target = ResolvePkgEntryPath(PathFilter.inst.devicePath + "/prefabs/", path);
+                    string target = ResolvePkgEntryPath(PathFilter.inst.devicePath + PathFilter.PREFABS, path);
                     var dir = Path.GetDirectoryName(target);
                     if (!Directory.Exists(dir)) {
 						Directory.CreateDirectory(dir);
@@ -251,7 +251,7 @@ public class UpdateResController : IUpdateInfo {
 	}
 
 	private void DeleteDeviceAssets() {
-		var dir = Path.GetDirectoryName(PathFilter.inst.devicePath + "/prefabs/");
+		var dir = Path.GetDirectoryName(PathFilter.inst.devicePath + PathFilter.PREFABS);
 		if(Directory.Exists(dir)) {
 			Directory.Delete(dir, true);
 		}

@@ -62,8 +62,7 @@ public class MD5DataCollection : Dictionary<string, MD5Data>
             stream = new StreamWriter(path);
             foreach (MD5Data md5 in Values)
             {
-                var line = md5.ToString();
-                stream.WriteLine(line);
+                stream.WriteLine(md5.ToString());
             }
             return true;
         }

@@ -314,10 +314,10 @@ public class UpdateResController : IUpdateInfo {
 			return url;
 		}
 
-		string url1 = url.Substring(0, index + 1);
-		string url2 = url.Substring(index + 1);
+		string path = url.Substring(0, index + 1);
+		string filename = url.Substring(index + 1);
 		//以下编码规则与System.Uri.EscapeDataString一致。  
-		url2 = WWW.EscapeURL(url2).Replace("+", "%20");  
-		return url1 + url2;  
+		filename = WWW.EscapeURL(filename).Replace("+", "%20");  
+		return path + filename;  
 	}
 }

@@ -158,14 +158,14 @@ namespace UpdatePackage
                 case LoadType.asset:
                     // The main asset is instantiated, hidden and kept across scene loads so later
                     // requests reuse this copy.
-                    UnityEngine.Object bundle = www.assetBundle.mainAsset;
-                    GameObject go2 = UnityEngine.Object.Instantiate(bundle) as GameObject;
-                    go2.SetActive(false);
-                    UnityEngine.Object.DontDestroyOnLoad(go2);
+                    UnityEngine.Object asset = www.assetBundle.mainAsset;
+                    GameObject go = UnityEngine.Object.Instantiate(asset) as GameObject;
+                    go.SetActive(false);
+                    UnityEngine.Object.DontDestroyOnLoad(go);
                     // Add throws on a duplicate key; two queued tasks for the same path are kept
                     // apart by the cache check at the start of the method.
-                    loadedSource.Add(mTask.path, go2);
-                    if (mTask.callback != null) mTask.callback(go2);
+                    loadedSource.Add(mTask.path, go);
+                    if (mTask.callback != null) mTask.callback(go);
                     break;
             }
             // Unload(false) frees the bundle data but keeps the instantiated copy alive.
